@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CoinMap : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    void OnTriggerEnter(Collider other)
+    {
+        // Colliders parented under a vehicle part, such as wheels, also count as a hit.
+        if (other.gameObject.GetComponent<StickmanPart>() || other.gameObject.GetComponent<VehiclePart>() != null || (other.transform.parent != null && other.transform.parent.GetComponent<VehiclePart>() != null))
+        {
+            Vector3 screenPos = GameplayController.instance.Camera.Camera.WorldToScreenPoint(transform.position);   // convert world space to screen space
+            // On 1920x1080, the screen centre (960,540) becomes (0,0).
+            screenPos -= new Vector3 (Screen.width * 0.5f, Screen.height * 0.5f);   // convert to local
+            screenPos.z = 0;
+            GameplayController.instance.gameUI.ShowCoinEatOnMap(screenPos);
+            Destroy(gameObject);
+        }
+    }
+}
