@@ -257,9 +257,7 @@ public class GameplayController : MonoBehaviour {
         ChangeState(GameState.State.ENDGAME);
 
         if (completedOrNot == true){
-            // CheckGoal has already added this reward once, so on completion the player receives
-            // it twice.
-            PlayerData.Coin += _currentGoal.Reward;
+            // CheckGoal has already added the reward; only the shown balance is refreshed here.
             gameUI.ShowCoin();
             // The delay leaves the finished goal visible before the next one is shown.
             Invoke("LoadNewGoalData", 2f);
@@ -298,6 +296,12 @@ public class GameplayController : MonoBehaviour {
             isNew = false;
         }
 
+        // Analytics errors are swallowed so they never break map loading.
+        try {
+            FirebaseAnalytics.LogEvent("map_" + id);
+        }
+        catch (System.Exception) { }
+
         for (int i = 0; i < ListMapPrefabs.Length; i++) {
             if (ListMapPrefabs[i].MapID == id) {
                 Debug.Log("create map");
@@ -310,13 +314,6 @@ public class GameplayController : MonoBehaviour {
                 return;
             }
         }
-        
-        // The analytics event is logged only when no prefab matches the id, because a match
-        // returns earlier. Analytics errors are swallowed so they never break map loading.
-        try {
-            FirebaseAnalytics.LogEvent("map_" + id);
-        }
-        catch (System.Exception) { }
     }
 
     private void ResetPoseData() {

@@ -62,12 +62,10 @@ public class Goal {
                 Description = string.Format("Score {0} points without vehicle", Amount);
                 break;
             case GoalType.Velocity:
-                // Speed can't be summed across runs, so this goal is always once-only. The cap
-                // below still checks the parameter, so a Velocity goal created with false is not
-                // capped.
+                // Speed can't be summed across runs, so this goal is always once-only and capped.
                 InOneDismount = true;
                 Amount = 20 + 5 * level;
-                if(inOneDismount && Amount > 100)
+                if(InOneDismount && Amount > 100)
                     Amount = 100;
                 Description = string.Format("Reach {0} km/h", Amount);
                 break;

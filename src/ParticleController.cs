@@ -52,9 +52,11 @@ public class ParticleController : MonoBehaviour
     }
     public void EmitBloodTrailParticle(Transform parent, Vector3 position, float duration = 12f)
     {
+        EmitParticle(bloodTrailParticle, parent, position, duration);
     }
     public void EmitBloodTearParticle(Transform parent, Vector3 position, float duration = 1.5f)
     {
+        EmitParticle(bloodTearParticle, parent, position, duration);
     }
     public void EmitSmokeParticle(Transform parent, Vector3 position, float duration = 7f)
     {

@@ -16,6 +16,17 @@ public class PlayerData
 
     #endregion
 
+    #region Coin
+
+    public static long Coin
+    {
+        // PlayerPrefs has no long accessor, so the value is kept as a string.
+        get { return long.Parse(PlayerPrefs.GetString("Coin", "0")); }
+        set { PlayerPrefs.SetString("Coin", value.ToString()); }
+    }
+
+    #endregion
+
     #region Dolls
 
     /// <summary>

@@ -85,6 +85,7 @@ public class ShowAdmob : MonoBehaviour
         // Initialize the Google Mobile Ads SDK.
         MobileAds.Initialize(appId);
         RequestInterstitial();
+        RequestBanner();
     }
 
     // Use this for initialization
@@ -100,10 +101,16 @@ public class ShowAdmob : MonoBehaviour
 
     void RequestBanner()
     {
+        bannerView = new BannerView(adUnitID, AdSize.Banner, AdPosition.Bottom);
+        bannerView.OnAdLoaded += HandleAdLoaded;
+        bannerView.LoadAd(createAdRequest());
     }
 
     public void RequestInterstitial()
     {
+        interstitial = new InterstitialAd(interUnitID);
+        interstitial.OnAdLoaded += HandleInterstitialLoaded;
+        interstitial.LoadAd(createAdRequest());
     }
 
     private AdRequest createAdRequest()

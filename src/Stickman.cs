@@ -114,13 +114,13 @@ public class Stickman : MonoBehaviour
         }
     }
 
+    float _totalAirTime = 0;
+
     public float TotalAirTime
     {
-        // The backing field is an int, so fractional fixedDeltaTime additions truncate and this
-        // total never grows past what a whole-second step adds; it is also shared with the air
-        // payout counter, which resets it on takeoff.
-        get { return _airCount; }
-        private set { _airCount = (int)value; }
+        // Kept apart from the air payout counter, which restarts at each takeoff.
+        get { return _totalAirTime; }
+        private set { _totalAirTime = value; }
     }
 
     public float TotalMeters
