@@ -364,7 +364,7 @@ public static class GameplayScene
         }
         man.Holders = hands;
         man.ArrowEnd = Obj("ArrowEnd", t, 0.3f, 1.3f).transform;
-        man.ArrowStart = Obj("ArrowStart", man.ArrowEnd, -1.4f, -1.4f).transform;
+        man.ArrowStart = Obj("ArrowStart", man.ArrowEnd, -1.9f, -0.6f).transform;
         man.ScreamSound = man.gameObject.AddComponent<AudioSource>();
         man.ScreamSound.clip = Silence();
         man.OuchSound = Sound("OuchSound", t);
