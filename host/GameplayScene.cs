@@ -230,7 +230,7 @@ public static class GameplayScene
         Box(Obj("Ground", t, 135, -5), 330, 10).gameObject.AddComponent<Ground>();
         Box(Obj("Wall", t, 60, 6), 1, 12).gameObject.AddComponent<Ground>();
         map.groupPlacer = Obj("CoinPlaces", t).transform;
-        float[] xs = { 8, 14, 20, 28, 36, 46 }, ys = { 8, 12, 16, 20, 23, 26 };
+        float[] xs = { 8, 14, 20, 28, 36, 46 }, ys = { 2, 3, 4, 4, 3, 2 };
         for (int i = 0; i < 6; i++)
             Obj("CoinPlace", map.groupPlacer, xs[i], ys[i]);
         var coin = Obj("Coin");

@@ -106,6 +106,7 @@ public class RoundTests : GameTest
     public void TheRunEndsWithTheCountAndTheEndPanelAndPaysItsCoinsAndTheGoalOnce()
     {
         Load();
+        int coins = UnityEngine.Object.FindObjectsOfType<CoinMap>().Length;
         Launch(0.2f);
         var end = Do("wait 15");
 
@@ -115,9 +116,11 @@ public class RoundTests : GameTest
         Assert.Matches(@"^\d+ \(\d+ flips\)$", Text("EndFlips"));
         long paid = long.Parse(Text("EndCoins"));
         Assert.True(paid > 0);
-        // The first goal (score 1000, reward 10) is completed: its reward is paid once.
-        Assert.Equal(paid + 10, PlayerData.Coin);
-        Assert.Equal((paid + 10).ToString(), Text("Coins"));
+        // The first goal (score 1000, reward 10) is completed: its reward is paid once; each map
+        // coin taken has paid 10.
+        long total = paid + 10 + 10 * (coins - UnityEngine.Object.FindObjectsOfType<CoinMap>().Length);
+        Assert.Equal(total, PlayerData.Coin);
+        Assert.Equal(total.ToString(), Text("Coins"));
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "FireWorks(Clone)");
         Assert.Equal("Break bone 1 times at once", Text("GoalDescription"));
     }
