@@ -150,9 +150,9 @@ public static class GameplayScene
         gc.ListVehicle = new[]
         {
             // Shopping cart, heavy and strong: the rider sits on the basket holding the handle.
-            Ride("ShoppingCart", 0, hit, new Vector3(-0.3f, 0.55f, 0), 0.25f, new[] { -0.6f, 0.6f }, new[] { 0f, 0.65f, 1.8f, 0.4f }, 24, 8000, "Handle", new[] { 0.55f, 1.35f, 0.2f, 1.1f }, false),
+            Ride("ShoppingCart", 0, hit, new Vector3(-0.3f, 0.55f, 0), 0.25f, new[] { -0.6f, 0.6f }, new[] { 0f, 0.65f, 1.8f, 0.4f }, 24, 800, "Handle", new[] { 0.55f, 1.35f, 0.2f, 1.1f }, false),
             // Scooter, light: the rider stands on the deck holding the column, its engine.
-            Ride("Scooter", 2, hit, new Vector3(-0.3f, 0.5f, 0), 0.125f, new[] { -0.7f, 0.15f }, new[] { -0.3f, 0.35f, 1.2f, 0.2f }, 4, 2400, "Engine", new[] { 0.25f, 1.1f, 0.1f, 1.4f }, true),
+            Ride("Scooter", 2, hit, new Vector3(-0.3f, 0.5f, 0), 0.125f, new[] { -0.7f, 0.15f }, new[] { -0.3f, 0.35f, 1.2f, 0.2f }, 4, 250, "Engine", new[] { 0.25f, 1.1f, 0.1f, 1.4f }, true),
         };
         gc.ListProps = new[] { BrickWall(), Fan(), Saw(), FitBall() };
         gc.ListCharacter = new Stickman[5];
@@ -282,6 +282,12 @@ public static class GameplayScene
         var p = Body(partName, v.transform, part[0], part[1], part[2], part[3], 1).gameObject;
         p.AddComponent<VehiclePart>().IsEngine = engine;
         p.AddComponent<FixedJoint>().connectedBody = body;
+        // Each part's crash sound, which VehiclePart plays when its joint breaks.
+        foreach (var vp in v.GetComponentsInChildren<VehiclePart>())
+        {
+            vp.gameObject.AddComponent<AudioSource>();
+            vp.gameObject.AddComponent<RandomAudio>().clips = new[] { Silence() };
+        }
         return Prefab(v);
     }
 

@@ -47,7 +47,7 @@ public class OnlineReward : MonoBehaviour
         {
             oStage = new OnlineStage(d, 0);
         }
-        currentTime = (int)Time.time + timeStage[oStage.stage];
+        currentTime = Mathf.Max((int)Time.time, timeStage[oStage.stage]);
         if (currentTime < timeStage[timeStage.Length - 1])
         {
             InvokeRepeating("increaseTime", 0, 1);
