@@ -2,8 +2,6 @@
 using System;
 using UnityEngine;
 
-#pragma warning disable CS0067 // the failure events are never raised: ads always load
-
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
@@ -21,20 +19,16 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(), SmartBanner = new AdSize();
+        public static readonly AdSize Banner = new AdSize();
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
     public class BannerView
     {
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 
@@ -46,13 +40,11 @@ namespace GoogleMobileAds.Api
 
         public void Show() { Debug.Log("Banner shown"); }
         public void Hide() { Debug.Log("Banner hidden"); }
-        public void Destroy() { Debug.Log("Banner destroyed"); }
     }
 
     public class InterstitialAd
     {
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         bool loaded;
 
         public InterstitialAd(string adUnitId) { }
@@ -71,8 +63,6 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("Interstitial shown");
         }
-
-        public void Destroy() { Debug.Log("Interstitial destroyed"); }
     }
 }
 

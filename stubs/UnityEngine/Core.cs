@@ -15,9 +15,6 @@ namespace UnityEngine
         public static float time => Engine.inFixed ? Engine.fixedTime : Engine.time;
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : Engine.frameDelta * timeScale;
         public static float unscaledTime => Engine.clock;
-        public static float unscaledDeltaTime => Engine.frameDelta;
-        public static float realtimeSinceStartup => Engine.clock;
-        public static int frameCount => Engine.frameCount;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -69,7 +66,7 @@ namespace UnityEngine
         public static int height => 1080;
     }
 
-    public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Escape, Return }
+    public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
     public static class Input
     {
@@ -129,7 +126,5 @@ namespace UnityEngine
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             return file == null ? null : new TextAsset(System.IO.File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
-
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 }

@@ -136,8 +136,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -115,7 +115,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public ContactPoint[] contacts { get; internal set; }
     }
 
