@@ -47,6 +47,15 @@ public abstract class GameTest : IDisposable
     // Holds the power bar for the given time and lets go.
     protected List<string> Launch(float hold) => Do("hold PowerBar", "wait " + hold, "release PowerBar");
 
+    // Runs frames until the condition holds (or the time is up) and reports whether it held.
+    protected static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float end = Engine.Now + seconds; Engine.Now < end; Engine.Frame())
+            if (done())
+                return true;
+        return done();
+    }
+
     protected static string Text(string name) =>
         UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == name).text;
 

@@ -96,7 +96,7 @@ public class MenuTests : GameTest
         Assert.Equal("00", Label("OnlineMinutesOut"));
     }
 
-    // Waits on the fix in OnlineReward.Start: time played before a collect must not count twice.
+    // Time played before a collect counts once when the menu is opened again.
     [Fact]
     public void OnlineTimeDoesNotJumpWhenComingBackToTheMenu()
     {

@@ -8,15 +8,6 @@ public class RoundTests : GameTest
     static Stickman Man => UnityEngine.Object.FindObjectOfType<Stickman>();
     static Rigidbody Root => Man.TransformToFollow.GetComponent<Rigidbody>();
 
-    // Runs frames until the condition holds (or the time is up) and reports whether it held.
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (float end = Engine.Now + seconds; Engine.Now < end; Engine.Frame())
-            if (done())
-                return true;
-        return done();
-    }
-
     static bool Ended => Shown("EndCoins");
 
     [Fact]

@@ -10,14 +10,6 @@ public class VehicleTests : GameTest
     static VehicleWheel[] Wheels => Cart.GetComponentsInChildren<VehicleWheel>();
     static float X(Component c) => c.transform.position.x;
 
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (float end = Engine.Now + seconds; Engine.Now < end; Engine.Frame())
-            if (done())
-                return true;
-        return done();
-    }
-
     // Owns the shopping cart, as a saved game would, and rides it.
     void RideCart()
     {
