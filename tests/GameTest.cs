@@ -59,6 +59,8 @@ public abstract class GameTest : IDisposable
     protected static string Text(string name) =>
         UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == name).text;
 
+    protected static Stickman Man => UnityEngine.Object.FindObjectOfType<Stickman>();
+
     protected static T Find<T>(string name) where T : Component =>
         UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
 

@@ -5,7 +5,6 @@ using Xunit;
 
 public class RoundTests : GameTest
 {
-    static Stickman Man => UnityEngine.Object.FindObjectOfType<Stickman>();
     static Rigidbody Root => Man.TransformToFollow.GetComponent<Rigidbody>();
 
     static bool Ended => Shown("EndCoins");

@@ -6,7 +6,6 @@ using Xunit;
 public class ShopTests : GameTest
 {
     static GameplayController Gc => GameplayController.instance;
-    static Stickman Man => Object.FindObjectOfType<Stickman>();
     static Vehicle Ride => Object.FindObjectOfType<Vehicle>();
     static Vector3 Head => Man.transform.Find("head").localPosition;
     static Color Green = new Color(0x32 / 255f, 0x64 / 255f, 0x32 / 255f);

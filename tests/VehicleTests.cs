@@ -5,7 +5,6 @@ using Xunit;
 
 public class VehicleTests : GameTest
 {
-    static Stickman Man => UnityEngine.Object.FindObjectOfType<Stickman>();
     static Vehicle Cart => UnityEngine.Object.FindObjectOfType<Vehicle>();
     static VehicleWheel[] Wheels => Cart.GetComponentsInChildren<VehicleWheel>();
     static float X(Component c) => c.transform.position.x;
