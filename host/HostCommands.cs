@@ -13,6 +13,7 @@ public class Holdable : MonoBehaviour
 {
     public UnityEvent down = new UnityEvent();
     public UnityEvent up = new UnityEvent();
+    public bool pressed;
 }
 
 /// <summary>
@@ -46,7 +47,11 @@ public class HostCommands
                 var held = Find<Holdable>(arg);
                 if (held == null)
                     return Say("not found: " + arg);
-                Safely((words[0] == "hold" ? held.down : held.up).Invoke);
+                // As in Unity, a let-go reaches only an object that is held.
+                bool down = words[0] == "hold";
+                if (down || held.pressed)
+                    Safely((down ? held.down : held.up).Invoke);
+                held.pressed = down;
                 break;
             case "click":
                 var target = Find<Transform>(arg);
