@@ -63,15 +63,17 @@ public static class MenuScene
         }
 
         var daily = Add<DailyPanel>("DailyPanel", root);
+        daily.mnGame = menu;
+        daily.listItem = new ItemBonus[7];
         for (int i = 0; i < 7; i++)
         {
-            var day = Add<ItemBonus>("Day" + (i + 1), daily.transform);
+            var day = daily.listItem[i] = Add<ItemBonus>("Day" + (i + 1), daily.transform);
             day.dp = daily;
             day.lbAmount = Label("Day" + (i + 1) + "Amount", day.transform);
             day.lbDay = Label("Day" + (i + 1) + "Label", day.transform);
             day.locker = Obj("Locker", day.transform);
             day.tick = Off(Obj("Tick", day.transform));
         }
-        Off(daily.gameObject);
+        Btn("CollectBonus", daily.transform, daily.CollectBonus);
     }
 }

@@ -106,21 +106,29 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void DailyBonusItemsShowTodayAndTickPastDays()
+    public void DailyBonusPaysOnceADayAndGoesOnFromTheSavedStage()
     {
-        Load("MenuGame");
-        var days = Find<Transform>("UI Root").Find("DailyPanel").GetComponentsInChildren<ItemBonus>(true);
-        Assert.Equal(7, days.Length);
-        for (int i = 0; i < 7; i++)
-            days[i].ShowItem(100 * (i + 1), i, 2);
+        var first = Load("MenuGame");
+        Assert.Contains("Day1Label: Today", first);
+        Assert.Contains("Day2Label: Day 2", first);
+        Assert.Contains("MenuCoins: 100", Do("tap CollectBonus"));
+        Assert.False(Shown("DailyPanel"));
 
-        Assert.Equal("300", days[2].lbAmount.text);
-        Assert.Equal("Today", days[2].lbDay.text);
-        Assert.Equal("Day 1", days[0].lbDay.text);
-        Assert.Equal("Day 7", days[6].lbDay.text);
-        Assert.Equal(new[] { true, true, false, false, false, false, false }, days.Select(d => d.tick.activeSelf));
-        Assert.All(days, d => Assert.False(d.locker.activeSelf));
-        Assert.Equal(Color.gray, days[4].lbAmount.color);
+        Engine.Reset();
+        Scenes.Register();
+        Load("MenuGame");
+        Assert.False(Shown("DailyPanel"));
+
+        Engine.Reset();
+        Scenes.Register();
+        var d = DateTime.Today.AddDays(-1);
+        PlayerData.CurrentDailyBonus = d.Day + ":" + d.Month + ":" + d.Year + ":2";
+        Assert.Contains("Day3Label: Today", Load("MenuGame"));
+        Assert.Equal(new[] { true, true, false, false, false, false, false },
+            Enumerable.Range(1, 7).Select(i => Find<ItemBonus>("Day" + i).tick.activeSelf));
+        Do("tap CollectBonus");
+        Assert.Equal(400, PlayerData.Coin);
+        Assert.Equal(Today(3), PlayerData.CurrentDailyBonus);
         NoErrors();
     }
 }
