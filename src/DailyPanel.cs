@@ -10,12 +10,13 @@ public class DailyPanel : MonoBehaviour
     public MenuGame mnGame;
 
     private int[] rewardDay = { 100, 200, 300, 400, 500, 600, 700 };
+    private OnlineStage dStage;
     private int today;
 
     void Start()
     {
         DateTime d = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
-        OnlineStage dStage = new OnlineStage(PlayerData.CurrentDailyBonus);
+        dStage = new OnlineStage(PlayerData.CurrentDailyBonus);
 
         if (dStage.onlineDay >= d)
         {
@@ -31,11 +32,8 @@ public class DailyPanel : MonoBehaviour
 
     public void CollectBonus()
     {
-        DateTime d = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
-        OnlineStage dStage = new OnlineStage(PlayerData.CurrentDailyBonus);
-
         PlayerData.Coin += rewardDay[today];
-        PlayerData.CurrentDailyBonus = new OnlineStage(d, dStage.stage + 1).ToString();
+        PlayerData.CurrentDailyBonus = new OnlineStage(DateTime.Today, dStage.stage + 1).ToString();
         mnGame.ShowCoin();
         gameObject.SetActive(false);
     }
