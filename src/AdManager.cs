@@ -24,7 +24,7 @@ public class AdManager : MonoBehaviour
     }
     private void Awake()
     {
-        if (mInstance)
+        if (mInstance && mInstance != this)
             Destroy(gameObject);
         else
         {

@@ -260,6 +260,7 @@ public class Doll : MonoBehaviour
             return;
         }
         _screamPitch = pitch;
+        ScreamSound.Play();
     }
 
     public void StopScream()

@@ -22,7 +22,7 @@ public class ItemBonus : MonoBehaviour
         }
         else 
         {
-            locker.SetActive(false);
+            locker.SetActive(day > today);
 
             tick.SetActive(day < today);
             lbDay.text = LanguageData.DAY[GameConfig.instance.LanguageIndex] + " " + (day + 1);

@@ -95,7 +95,7 @@ public class PanelEndGame : MonoBehaviour
 
     public void Never()
     {
-        rateGame = false;
+        rateGame = true;
         dialog.SetActive(false);
     }
     #endregion

@@ -23,7 +23,7 @@ public class ServiceControl : MonoBehaviour
     void Start()
     {
         // A second copy destroys itself so that only one instance survives scene loads.
-        if (!!mInstance)
+        if (!!mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;

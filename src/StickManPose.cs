@@ -1,3 +1,4 @@
+using System.Globalization;
 using SimpleJSON;
 using UnityEngine;
 
@@ -77,14 +78,14 @@ public class StickManPose
 
     /// <summary>
     /// Expects "x:y:z", e.g. "1.5:-2:0" gives (1.5, -2, 0). Parts after the third are ignored.
-    /// Fewer than three parts, or a part that is not a number, throws. The decimal separator
-    /// follows the current culture.
+    /// Fewer than three parts, or a part that is not a number, throws. The decimal separator is a
+    /// dot whatever the current culture.
     /// </summary>
     private Vector3 stringtoVector3(string input)
     {
-        var x = float.Parse(input.Split(':')[0]);
-        var y = float.Parse(input.Split(':')[1]);
-        var z = float.Parse(input.Split(':')[2]);
+        var x = float.Parse(input.Split(':')[0], CultureInfo.InvariantCulture);
+        var y = float.Parse(input.Split(':')[1], CultureInfo.InvariantCulture);
+        var z = float.Parse(input.Split(':')[2], CultureInfo.InvariantCulture);
         return new Vector3(x, y, z);
     }
 }

@@ -597,7 +597,7 @@ public class Stickman : MonoBehaviour
         // Any slow motion already running is stopped first, so a new hit restarts the full
         // duration instead of stacking.
         base.StopCoroutine("StartSlowMo");
-        base.StartCoroutine(StartSlowMo(_slowMoTime));
+        base.StartCoroutine("StartSlowMo", _slowMoTime);
     }
 
     public void Scream(float pitch = 1f)
@@ -619,6 +619,7 @@ public class Stickman : MonoBehaviour
             return;
         }
 
+        ScreamSound.pitch = pitch;
         ScreamSound.Play();
     }
 

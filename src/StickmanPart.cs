@@ -139,7 +139,7 @@ public class StickmanPart : GroundDedector
         if (_boneSprite == null) return;
         _boneSprite.color = _boneColor;
         StopCoroutine("StartShowBone");
-        StartCoroutine(StartShowBone(_hitBlinkTime));
+        StartCoroutine("StartShowBone", _hitBlinkTime);
         if (Name == "head") _stickman.StopScream();
     }
 
@@ -256,12 +256,13 @@ public class StickmanPart : GroundDedector
         while (_hingeJoint != null)
         {
             _hingeJoint.spring = springs[currentIndex];
+            var duration = springsDurations[currentIndex];
             currentIndex++;
             if (currentIndex >= springs.Length)
             {
                 currentIndex = 0;
             }
-            yield return new WaitForSeconds(springsDurations[currentIndex]);
+            yield return new WaitForSeconds(duration);
         }
     }
 }

@@ -164,7 +164,7 @@ public class ExtrasTests : GameTest
     }
 
     [Fact]
-    public void RateDialogAsksEveryFifthTimeUntilRated()
+    public void RateDialogAsksEveryFifthTimeUntilRatedOrRefused()
     {
         Load();
         var end = GameplayController.instance.panelEnd;
@@ -177,15 +177,12 @@ public class ExtrasTests : GameTest
         }
         Assert.False(Ask(4));
         Assert.True(Ask(1));
-        Do("tap Never");
-        Assert.False(Ask(4));
-        Assert.True(Ask(1));
         Do("tap Later");
         Assert.False(Shown("RateDialog"));
         Assert.True(Ask(5));
-        Do("tap Rate");
+        Do("tap Never");
         Assert.False(Ask(10));
-        Assert.Equal(1000, PlayerData.Coin);
+        Assert.Equal(0, PlayerData.Coin);
     }
 
     [Fact]

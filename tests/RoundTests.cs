@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -29,9 +30,12 @@ public class RoundTests : GameTest
     [Fact]
     public void PosesStepAndWrapAround()
     {
+        // The pose file's dots are read as decimal points under a comma culture too.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Load();
         Vector3 Head() => Man.transform.Find("head").localPosition;
         var first = Head();
+        Assert.Equal(1.9f, first.y, 3);
 
         Do("tap NextPose");
         var second = Head();
@@ -63,6 +67,18 @@ public class RoundTests : GameTest
         float x = Man.TransformToFollow.position.x;
         Do("wait 0.5");
         Assert.True(Man.TransformToFollow.position.x > x + 2);
+    }
+
+    [Fact]
+    public void ASpringSequenceHoldsEachSpringForItsOwnTime()
+    {
+        Load();
+        var arm = Find<StickmanPart>("armLU");
+        arm.SetSpring(new[] { new JointSpring { targetPosition = 10 }, new JointSpring { targetPosition = 20 } }, new[] { 0.2f, 1f });
+        Do("wait 0.3");
+        Assert.Equal(20, arm.HingeJoint.spring.targetPosition);
+        Do("wait 1");
+        Assert.Equal(10, arm.HingeJoint.spring.targetPosition);
     }
 
     [Fact]

@@ -151,7 +151,10 @@ public class ShopTests : GameTest
         string file = Path.Combine(Application.persistentDataPath, "remote.txt");
         File.WriteAllText(file, "sale_map=20\nsale_character=30\nsale_vehicle=50\nadduration=5\n");
         System.Environment.SetEnvironmentVariable("REMOTE_CONFIG", file);
-        Load();
+        // A script that reads the instance before its Start does not make it destroy itself.
+        Engine.LoadScene("Gameplay");
+        Assert.NotNull(ServiceControl.Instance);
+        Host = new HostCommands();
         PlayerData.Dolls = new byte[] { 1, 1, 1, 1, 0 };
         PlayerData.Coin = 2100;
         Assert.Equal("-1:20", PlayerData.DiscountMap);

@@ -236,7 +236,7 @@ namespace UnityEngine
 
         #region messages
 
-        static MethodInfo Method(Type type, string name)
+        internal static MethodInfo Method(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out var m))
                 return m;
@@ -394,10 +394,10 @@ namespace UnityEngine
 
         #region coroutines and invokes
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        // As in Unity, only a coroutine started by name can be stopped by name.
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method = null)
         {
-            string type = routine.GetType().Name;
-            var c = new Coroutine { owner = owner, routine = routine, method = type.StartsWith("<") ? type.Substring(1, type.IndexOf('>') - 1) : type };
+            var c = new Coroutine { owner = owner, routine = routine, method = method };
             coroutines.Add(c);
             Advance(c);
             return c;

@@ -143,6 +143,8 @@ namespace UnityEngine
         internal bool onEnabled, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName, object value) =>
+            Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, new[] { value }), methodName);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);

@@ -257,9 +257,10 @@ namespace UnityEngine
             var owner = colliders.ToDictionary(c => c, c => c.attachedRigidbody is Rigidbody b ? groups[b] : null);
             var now = new HashSet<(Collider, Collider)>();
             var messages = new List<Action>();
-            // An object about to be destroyed is told nothing more.
+            // A destroyed object is told nothing more; as in Unity, one destroyed during the step is
+            // still told until the frame's end.
             void Tell(Collider to, Collider other, string name, object arg) =>
-                messages.Add(() => { if (!to.gameObject.dying && !other.gameObject.dying) to.gameObject.SendMessage(name, arg); });
+                messages.Add(() => { if (!to.gameObject.destroyed && !other.gameObject.destroyed) to.gameObject.SendMessage(name, arg); });
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
