@@ -164,7 +164,7 @@ public class ExtrasTests : GameTest
     }
 
     [Fact]
-    public void RateDialogAsksEveryFifthTimeUntilRatedOrRefused()
+    public void RateDialogAsksEveryFifthTimeUntilRefused()
     {
         Load();
         var end = GameplayController.instance.panelEnd;
