@@ -17,6 +17,12 @@ public class ExtrasTests : GameTest
         Assert.True(Shown("PanelEnd"));
     }
 
+    void LaunchAndRetry()
+    {
+        Launch(0.02f);
+        Do("tap OnClickResetPowerbar");
+    }
+
     [Fact]
     public void CoinShopPurchaseStaysUnpaid()
     {
@@ -110,15 +116,12 @@ public class ExtrasTests : GameTest
         File.WriteAllText(config, "adduration=5\n");
         System.Environment.SetEnvironmentVariable("REMOTE_CONFIG", config);
         Load();
-        Launch(0.02f);
-        Do("tap OnClickResetPowerbar");
+        LaunchAndRetry();
         Assert.Equal(0, Interstitials);
         Do("wait 5");
-        Launch(0.02f);
-        Do("tap OnClickResetPowerbar");
+        LaunchAndRetry();
         Assert.Equal(1, Interstitials);
-        Launch(0.02f);
-        Do("tap OnClickResetPowerbar");
+        LaunchAndRetry();
         Assert.Equal(1, Interstitials);
         NoErrors();
     }
@@ -133,12 +136,10 @@ public class ExtrasTests : GameTest
         Time.timeScale = 20;
         Do("wait 2.9");
         Time.timeScale = 1;
-        Launch(0.02f);
-        Do("tap OnClickResetPowerbar");
+        LaunchAndRetry();
         Assert.Equal(0, Interstitials);
         Do("wait 2");
-        Launch(0.02f);
-        Do("tap OnClickResetPowerbar");
+        LaunchAndRetry();
         Assert.Equal(1, Interstitials);
     }
 
