@@ -18,7 +18,7 @@ public class DollPart : GroundDedector
     public Doll Doll { get; private set; }
 
     private float _damageMultiplier = 1f;
-    private float _breakForce = 100000f;
+    private float _breakForce = GlobalParameters.STICK_BREAK_FORCE;
 
     public float DamageMultiplier
     {

@@ -26,76 +26,76 @@ public class Goal {
                 // Once-only goals are capped so that one run can still reach them; cumulative
                 // goals keep growing. For example, level 200 gives 51000, which is capped to
                 // 50000.
-                Amount = 1000 + 250 * level;
-                if(inOneDismount && Amount > 50000)
+                Amount = GlobalParameters.BASE_SCORE + GlobalParameters.LEVEL_SCORE * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_SCORE)
                     Amount = 50000;
                 Description = string.Format("Score {0} points", Amount);
                 break;
             case GoalType.Bones:
-                Amount = 1 + level;
-                if(inOneDismount && Amount > 12)
+                Amount = GlobalParameters.BASE_BONE + GlobalParameters.LEVEL_BONE * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_BONE)
                     Amount = 12;
                 Description = string.Format("Break bone {0} times", Amount);
                 break;
             case GoalType.Flips:
-                Amount = 1 + level;
-                if(inOneDismount && Amount > 10)
+                Amount = GlobalParameters.BASE_FLIP + GlobalParameters.LEVEL_FLIP * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_FLIP)
                     Amount = 10;
                 Description = string.Format("Make {0} flips", Amount);
                 break;
             case GoalType.Air:
-                Amount = 2 + level;
-                if(inOneDismount && Amount > 15)
+                Amount = GlobalParameters.BASE_AIR + GlobalParameters.LEVEL_AIR * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_AIR)
                     Amount = 15;
                 Description = string.Format("Hold in air {0} seconds", Amount);
                 break;
             case GoalType.VehicleParts:
-                Amount = 1 + level;
-                if(inOneDismount && Amount > 5)
+                Amount = GlobalParameters.BASE_VEHICLE_PARTS + GlobalParameters.LEVEL_VEHICLE_PARTS * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_VEHICLE_PARTS)
                     Amount = 5;
                 Description = string.Format("Break {0} vehicle parts", Amount);
                 break;
             case GoalType.ScoreWithoutVehicle:
-                Amount = 500 + 150 * level;
-                if(inOneDismount && Amount > 10000)
+                Amount = GlobalParameters.BASE_WITHOUT_VEHICLE + GlobalParameters.LEVEL_WITHOUT_VEHICLE * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_WITHOUT_VEHICLE)
                     Amount = 10000;
                 Description = string.Format("Score {0} points without vehicle", Amount);
                 break;
             case GoalType.Velocity:
                 // Speed can't be summed across runs, so this goal is always once-only and capped.
                 InOneDismount = true;
-                Amount = 20 + 5 * level;
-                if(InOneDismount && Amount > 100)
+                Amount = GlobalParameters.BASE_VELOCITY + GlobalParameters.LEVEL_VELOCITY * level;
+                if(InOneDismount && Amount > GlobalParameters.MAX_VELOCITY)
                     Amount = 100;
                 Description = string.Format("Reach {0} km/h", Amount);
                 break;
             case GoalType.TNT:
-                Amount = 1 + level;
-                if(inOneDismount && Amount > 10)
+                Amount = GlobalParameters.BASE_TNT + GlobalParameters.LEVEL_TNT * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_TNT)
                     Amount = 10;
                 Description = string.Format("Explode {0} TNT", Amount);
                 break;
             case GoalType.Arrows:
-                Amount = 1 + level;
-                if(inOneDismount && Amount > 10)
+                Amount = GlobalParameters.BASE_ARROWS + GlobalParameters.LEVEL_ARROWS * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_ARROWS)
                     Amount = 10;
                 Description = string.Format("Get hit from arrows {0} times", Amount);
                 break;
             case GoalType.Saws:
-                Amount = 20 + 10 * level;
-                if(inOneDismount && Amount > 200)
+                Amount = GlobalParameters.BASE_SAWS + GlobalParameters.LEVEL_SAWS * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_SAWS)
                     Amount = 200;
                 Description = string.Format("Get hit from saws {0} times", Amount);
                 break;
             case GoalType.ScoreAlive:
-                Amount = 200 + 200 * level;
-                if(inOneDismount && Amount > 25000)
+                Amount = GlobalParameters.BASE_ALIVE + GlobalParameters.LEVEL_ALIVE * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_ALIVE)
                     Amount = 25000;
                 Description = string.Format("Score {0} points without head break", Amount);
                 break;
             case GoalType.Meters:
-                Amount = 30 + 20 * level;
-                if(inOneDismount && Amount > 250)
+                Amount = GlobalParameters.BASE_METERS + GlobalParameters.LEVEL_METERS * level;
+                if(inOneDismount && Amount > GlobalParameters.MAX_METERS)
                     Amount = 250;
                 Description = string.Format("Move {0}m", Amount);
                 break;

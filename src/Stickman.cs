@@ -179,7 +179,7 @@ public class Stickman : MonoBehaviour
 
         for (int i = 0; i < _parts.Count; i++)
         {
-            _parts[i].Init(this, 100000);
+            _parts[i].Init(this, GlobalParameters.STICK_BREAK_FORCE);
         }
     }
 
@@ -261,7 +261,7 @@ public class Stickman : MonoBehaviour
             _startAirTime = Time.time;
             // Every half second of continuous airtime pays more than the last: 100, then 200, then
             // 300, and the timer restarts at each payout.
-            GameplayController.instance.addScore(Mathf.RoundToInt(100 * (1 + _airCount)), PlayerScore.ScoreType.Air);
+            GameplayController.instance.addScore(Mathf.RoundToInt(GlobalParameters.STICK_AIR_SCORE * (1 + _airCount)), PlayerScore.ScoreType.Air);
             _airCount++;
             // The target is drawn again on every payout, so the scream fires at random on the
             // second or third tick, or may be skipped if neither roll matches.
@@ -285,7 +285,7 @@ public class Stickman : MonoBehaviour
         {
             _rotation = 0;
             // Flip score grows with each flip: the first pays 200, the second 400, the third 600.
-            GameplayController.instance.addScore(Mathf.RoundToInt(200 * (1 + TotalFlipCount)), PlayerScore.ScoreType.Flip);
+            GameplayController.instance.addScore(Mathf.RoundToInt(GlobalParameters.STICK_FLIP_SCORE * (1 + TotalFlipCount)), PlayerScore.ScoreType.Flip);
             TotalFlipCount++;
             GameplayController.instance.AddGoal(1f, GoalType.Flips);
         }
@@ -403,7 +403,7 @@ public class Stickman : MonoBehaviour
         // The push is split evenly across every collider in the sphere, including ones that are
         // not parts; for example, amount 0.5 gives about 170, and four colliders give about 42.5
         // each.
-        var arrowSpeed = Random.Range(0.9f, 1.1f) * Mathf.Lerp(40f, 300f, amount) / stickParts.Length;
+        var arrowSpeed = Random.Range(0.9f, 1.1f) * Mathf.Lerp(GlobalParameters.MIN_SIMULATE_FORCE, GlobalParameters.MAX_SIMULATE_FORCE, amount) / stickParts.Length;
         for (int i = 0; i < stickParts.Length; i++)
         {
             var _part = stickParts[i].GetComponent<StickmanPart>();
@@ -446,7 +446,7 @@ public class Stickman : MonoBehaviour
             fixedJoint.connectedBody = holderBody;
             // Force or torque above 2000 breaks the joint, and Unity then destroys it, which
             // CheckHolders sees as a null entry.
-            fixedJoint.breakTorque = fixedJoint.breakForce = 2000f;
+            fixedJoint.breakTorque = fixedJoint.breakForce = GlobalParameters.HOLDER_BREAK_FORCE;
 			fixedJoint.enablePreprocessing = false;
 			
             _holdersJoints.Add(fixedJoint);
@@ -543,12 +543,12 @@ public class Stickman : MonoBehaviour
         // harder to break or slow down.
         float multyDamage = damageScore / stickPart.DamageMultiplier;
         GameplayController.instance.addScore(damageScore, PlayerScore.ScoreType.Damage);
-        if (damageScore > 50)
+        if (damageScore > GlobalParameters.STICK_DAMAGE_TO_BREAK)
         {
             GameplayController.instance.RungRungRung();
         }
 
-        if (multyDamage > 50)
+        if (multyDamage > GlobalParameters.STICK_DAMAGE_TO_BREAK)
         {
             // Head matches by exact name, while any part whose name contains "spine" triggers slow
             // motion.
@@ -559,7 +559,7 @@ public class Stickman : MonoBehaviour
         }
 
         // A part is recorded as broken only once and never after it has torn off.
-        if (multyDamage > 50 && !TearedParts.Contains(stickPart.Name) && !_brokenParts.Contains(stickPart.Name))
+        if (multyDamage > GlobalParameters.STICK_DAMAGE_TO_BREAK && !TearedParts.Contains(stickPart.Name) && !_brokenParts.Contains(stickPart.Name))
         {
             _brokenParts.Add(stickPart.Name);
 

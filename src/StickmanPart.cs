@@ -64,7 +64,7 @@ public class StickmanPart : GroundDedector
 
     void OnJointBreak(float breakForce)
     {
-        if(breakForce >= 100000)
+        if(breakForce >= GlobalParameters.STICK_BREAK_FORCE)
             IsBroken = true;
     }
 
@@ -76,7 +76,7 @@ public class StickmanPart : GroundDedector
 
         // Damage grows with impact speed and is truncated, e.g. a relative speed of 20 gives 30.
         int damage = (int)(collision.relativeVelocity.magnitude * 1.5f);
-        if (damage > 20)
+        if (damage > GlobalParameters.MIN_STICKMAN_DAMAGE)
             if (collision.gameObject.GetComponent<Ground>() != null)
             {
                 GameplayController.instance.particleCtrller.EmitSmokeParticle(null, collision.contacts[0].point, 7);
@@ -102,12 +102,12 @@ public class StickmanPart : GroundDedector
             _bodyHit.Play(soundVolume);
 
         // Hits under 20 only play a sound. They leave no tint, bone, score or hit report.
-        if (damage < 20) return;
+        if (damage < GlobalParameters.MIN_STICKMAN_DAMAGE) return;
 
         ShowDamage();
         // A part counts as broken at most once. Later heavy hits skip the break effects, score and
         // goal, but still tint the part and report the hit.
-        if (damage > 50 && !_stickman.TearedParts.Contains(Name)
+        if (damage > GlobalParameters.STICK_DAMAGE_TO_BREAK && !_stickman.TearedParts.Contains(Name)
             && !_stickman.BrokenParts.Contains(Name))
         {
             // A damage of 60 plays the break sound at 0.48.

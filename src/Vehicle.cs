@@ -59,7 +59,7 @@ public class Vehicle : MonoBehaviour
         var wheems = GetComponentsInChildren<VehiclePart>();
         for (int i = 0; i < wheems.Length; i++)
         {
-            wheems[i].InitPart(this, 50000, VehicleHitPrefab);
+            wheems[i].InitPart(this, GlobalParameters.VEHICLE_BREAK_FORCE, VehicleHitPrefab);
             _parts.Add(wheems[i]);
         }
     }
