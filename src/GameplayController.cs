@@ -309,8 +309,8 @@ public class GameplayController : MonoBehaviour {
                 currentMap.transform.position = Vector3.zero;
                 // The returned count is the number of prop places; the prop button is shown only
                 // when it is above zero.
-                var num = currentMap.ShowMap(isNew);
-                gameUI.ShowPropButton(num > 0);
+                var propPlaceCount = currentMap.ShowMap(isNew);
+                gameUI.ShowPropButton(propPlaceCount > 0);
                 return;
             }
         }
@@ -456,7 +456,6 @@ public class GameplayController : MonoBehaviour {
         if (!CheckState(GameState.State.SIMULATING)) {
             return;
         }
-        amount = (int)((float)amount);
         score.AddScore(amount, type);
         AddGoal(amount, GoalType.Score);
         if (_vehicle == null) {
@@ -516,8 +515,7 @@ public class GameplayController : MonoBehaviour {
             return;
 
         HideGroups();
-        var m = currentMap;
-        m.ShowPropPlace();
+        currentMap.ShowPropPlace();
 
         Camera.Target = null;
 
@@ -757,8 +755,6 @@ public class GameplayController : MonoBehaviour {
             // not restored here.
             groupHideOverview.SetActive(false);
             GroupBar.SetActive(false);
-
-            var m = currentMap;
 
             Camera.Target = null;
 

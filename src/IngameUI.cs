@@ -65,8 +65,7 @@ public class IngameUI : MonoBehaviour, shopcoinsListener{
         string[] arrayOfState = PlayerData.doubleIAPFirstTime.Split(':');
         arrayOfState[savedID] = "0";
 
-        string result = string.Join(":", arrayOfState);
-        PlayerData.doubleIAPFirstTime = result;
+        PlayerData.doubleIAPFirstTime = string.Join(":", arrayOfState);
     }
 
     public void ShowPropButton(bool state){

@@ -97,15 +97,13 @@ public class Map : MonoBehaviour {
     {
         Debug.Log("place coin");
         // Places 1 to 5 coins; the upper bound of Random.Range is exclusive for ints.
-        int num = Random.Range(1, 6);
+        int coinCount = Random.Range(1, 6);
 
-        // get list
-        List<Transform> tempCoin = listCoinPlacer;
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < coinCount; i++)
         {
-            Transform t = tempCoin[Random.Range(0, tempCoin.Count)];
+            Transform t = listCoinPlacer[Random.Range(0, listCoinPlacer.Count)];
             Instantiate(coinMapPrefab, t.position, Quaternion.identity);
-            tempCoin.Remove(t);
+            listCoinPlacer.Remove(t);
         }
     }
 }

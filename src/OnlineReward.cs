@@ -104,11 +104,10 @@ public class OnlineReward : MonoBehaviour
 
     public void Collect()
     {
-        int CheckTime = savedStage;
         int online = oStage.stage;
 
         int reward = 0;
-        for (int i = online + 1; i <= CheckTime; i++)
+        for (int i = online + 1; i <= savedStage; i++)
         {
             reward += rewardStage[i];
         }
@@ -117,9 +116,9 @@ public class OnlineReward : MonoBehaviour
 
         lbCoin.text = PlayerData.Coin + string.Empty;
 
-        oStage.UpdateStage(CheckTime);
+        oStage.UpdateStage(savedStage);
 
-        Debug.Log("update ostage: " + CheckTime);
+        Debug.Log("update ostage: " + savedStage);
         ShowTime();
         if (currentTime < timeStage[timeStage.Length - 1])
         {
@@ -224,7 +223,6 @@ public class OnlineStage
 
     public override string ToString()
     {
-        string result = onlineDay.Day + ":" + onlineDay.Month + ":" + onlineDay.Year + ":" + stage;
-        return result;
+        return onlineDay.Day + ":" + onlineDay.Month + ":" + onlineDay.Year + ":" + stage;
     }
 }

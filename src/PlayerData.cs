@@ -217,8 +217,7 @@ public class PlayerData
         }
         set
         {
-            string str = value.Day + ":" + value.Month + ":" + value.Year;
-            PlayerPrefs.SetString("DiscountDay", str);
+            PlayerPrefs.SetString("DiscountDay", value.Day + ":" + value.Month + ":" + value.Year);
         }
     }
 

@@ -23,7 +23,7 @@ public class ServiceControl : MonoBehaviour
     void Start()
     {
         // A second copy destroys itself so that only one instance survives scene loads.
-        if (!!mInstance && mInstance != this)
+        if (mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;
@@ -82,14 +82,13 @@ public class ServiceControl : MonoBehaviour
             case LastFetchStatus.Success:
                 // Fetched values become visible to GetValue only after activation.
                 FirebaseRemoteConfig.ActivateFetched();
-                IEnumerable<string> myArray = FirebaseRemoteConfig.Keys;
                 int sale_map = 0;
                 int sale_character = 0;
                 int sale_vehicle = 0;
                 // A sale key missing from the server leaves its discount at 0. "adduration"
                 // overrides the interval only when present; otherwise ShowAdmob keeps its own
                 // value.
-                foreach (string key in myArray)
+                foreach (string key in FirebaseRemoteConfig.Keys)
                 {
                     if (key.Equals("sale_map"))
                     {
@@ -105,8 +104,7 @@ public class ServiceControl : MonoBehaviour
                     }
                     else if (key.Equals("adduration"))
                     {
-                        var c = FirebaseRemoteConfig.GetValue(key);
-                        ShowAdmob.Instance.duration = long.Parse(c.StringValue);
+                        ShowAdmob.Instance.duration = long.Parse(FirebaseRemoteConfig.GetValue(key).StringValue);
                         NGUIDebug.Log("ShowAdmob.Instance.duration = " + ShowAdmob.Instance.duration);
                     }
                 }

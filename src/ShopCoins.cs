@@ -72,7 +72,6 @@ public class ShopCoins : UnityEngine.MonoBehaviour, shopcoinsListener
     {
         string[] lstdouble = PlayerData.doubleIAPFirstTime.Split(':');
         lstdouble[savedID] = "0";
-        string newdouble = string.Join(":", lstdouble);
-        PlayerData.doubleIAPFirstTime = newdouble;
+        PlayerData.doubleIAPFirstTime = string.Join(":", lstdouble);
     }
 }

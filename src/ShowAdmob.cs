@@ -44,7 +44,7 @@ public class ShowAdmob : MonoBehaviour
     {
         // This check runs in Awake, so a duplicate is removed before its Start can initialize the
         // ads SDKs again.
-        if (!!mInstance && mInstance != this)
+        if (mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;

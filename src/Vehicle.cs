@@ -56,11 +56,11 @@ public class Vehicle : MonoBehaviour
 
         // VehicleWheel derives from VehiclePart, so wheels are in _parts too. Each gets 50000 as
         // both break force and break torque.
-        var wheems = GetComponentsInChildren<VehiclePart>();
-        for (int i = 0; i < wheems.Length; i++)
+        var parts = GetComponentsInChildren<VehiclePart>();
+        for (int i = 0; i < parts.Length; i++)
         {
-            wheems[i].InitPart(this, GlobalParameters.VEHICLE_BREAK_FORCE, VehicleHitPrefab);
-            _parts.Add(wheems[i]);
+            parts[i].InitPart(this, GlobalParameters.VEHICLE_BREAK_FORCE, VehicleHitPrefab);
+            _parts.Add(parts[i]);
         }
     }
 
@@ -186,15 +186,15 @@ public class Vehicle : MonoBehaviour
 
     public int GetBrokenPartsCount()
     {
-        int num = 0;
+        int brokenCount = 0;
         for (int i = 0; i < _parts.Count; i++)
         {
             if (_parts[i].IsBroken == true)
             {
-                num++;
+                brokenCount++;
             }
         }
-        return num;
+        return brokenCount;
     }
 
     private IEnumerator Push(Vector3 force, int frames)
