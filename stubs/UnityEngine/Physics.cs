@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: a plain step in the x-y plane (no physics engine), as DESIGN.md "Plain physics" lays out.
+// Stand-in for Unity's physics: a plain step in the x-y plane (no physics engine).
 using System;
 using System.Collections.Generic;
 using System.Linq;
